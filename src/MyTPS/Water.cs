@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.Analytics;
+
+namespace MyTPS
+{
+	public class Water : MonoBehaviour 
+	{
+		void OnTriggerStay (Collider other) 
+		{
+			// Positive when the object's pivot is below the water surface; 1.5 units of depth
+			// counts as drowning.
+			float z = transform.position.y - other.transform.position.y;
+
+			if(other.CompareTag("GG") && z > 1.5f)
+			{
+			    // Damage of 999 is meant to kill outright.
+			    other.GetComponent<StatesManager>().ExplosionHit(999,false,false);
+				Analytics.CustomEvent ("death_from_water");
+			}
+
+			if(other.CompareTag("Vehicle"))
+			{
+				// A player in the first seat who is still getting in or out is thrown out before
+				// the vehicle is destroyed.
+				if (other.transform.root.GetComponent<CarComponents> () && other.transform.root.GetComponent<CarComponents> ().sitPoint [0].childCount != 0) 
+				{
+					if (other.transform.root.GetComponent<CarComponents> ().sitPoint [0].GetChild (0).CompareTag ("GG") && PlayerManager.inst.player.GetComponent<DriveVehicle> ().gettingIntoOut) 
+					{
+						PlayerManager.inst.player.GetComponent<DriveVehicle> ().FastOut ();
+					}
+				}
+				if(other.transform.root.GetComponent<VehicleHit>())
+				{
+					// Damage of 9999 destroys any vehicle that touches the water, whoever is
+					// inside.
+					other.transform.root.GetComponent<VehicleHit>().HitVehicle(9999,null,false,false);
+					Analytics.CustomEvent ("death_from_water");
+				}
+			}
+		}
+	}
+}
