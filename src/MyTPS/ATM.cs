@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Advertisements;
 using System;
 
 namespace MyTPS
@@ -113,9 +112,7 @@ namespace MyTPS
 
         public void GiveMoney()
         {
-            // The amount paid here is fixed at 300 and does not read cashMoney, which only sets
-            // the message text.
-            PlayerManager.inst.TakeMoney(300);
+            PlayerManager.inst.TakeMoney((int)cashMoney);
             lastCashTime = (ulong)DateTime.Now.Ticks;
             PlayerPrefs.SetString("LastCash" + ID, lastCashTime.ToString());
             cashes = true;

@@ -158,4 +158,42 @@ namespace MyTPS
         Dead = 3
     }
 
+    /// <summary>
+    /// The repeat missions of RepeatMissionManager; None while no mission has started.
+    /// </summary>
+    public enum RepeatMissions
+    {
+        None = 0,
+        CarPoints = 1,
+        CarTheftOnPoint = 2,
+        CarTheftUnderway = 3,
+        ShootingRange = 4,
+        KillingBandits = 5,
+        RPG = 6,
+        Sniper = 7,
+        HeliPoints = 8,
+        Trailer = 9,
+        Carmageddon = 10,
+        BattleHelic = 11,
+        Tanks = 12,
+        NightClub = 13,
+        Boat = 14
+    }
+
+    public enum RotateAxe
+    {
+        X = 0,
+        Y = 1,
+        Z = 2
+    }
+
+    /// <summary>
+    /// The pools of PoolerForAI: the town's people and the arena's people.
+    /// </summary>
+    public enum PoolObjs
+    {
+        humans = 0,
+        arena = 1
+    }
+
 }

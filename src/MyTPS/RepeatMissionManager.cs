@@ -1722,7 +1722,7 @@ namespace MyTPS
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_BOAT");
             }
-            Analytics.CustomEvent("mis_CarPoints_end");
+            Analytics.CustomEvent("mis_Boat_end");
             PlayerManager.inst.MissionSuccess(b.money, currentMission.repeatMission, b.ID, b.end_player_pos, b.end_car_pos, true);
         }
         #endregion

@@ -198,7 +198,7 @@ namespace UnityEngine
         {
             a %= 360f;
             if (a < 0) a += 360f;
-            return a >= 359.9999f ? 0f : a;
+            return a >= 359.9999f ? 0f : a + 0f;
         }
 
         static Quaternion Normalize(Quaternion q)

@@ -237,13 +237,13 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A real HTTP GET through HttpClient, which takes its proxy from the http_proxy setting. A coroutine that
-    /// yields it waits, at most Timeout, for the answer; error is null on success.
+    /// A real HTTP GET through HttpClient, through the proxy that the setting http_proxy names when it is set
+    /// (read at each request). A coroutine that yields it waits, at most Timeout, for the answer; error is null
+    /// on success.
     /// </summary>
     public class WWW
     {
         public static TimeSpan Timeout = TimeSpan.FromSeconds(10);
-        static readonly HttpClient client = new HttpClient { Timeout = Timeout };
 
         readonly Task task;
         public string url { get; private set; }
@@ -258,11 +258,18 @@ namespace UnityEngine
 
         async Task Fetch()
         {
+            string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+            var handler = new HttpClientHandler();
+            if (!string.IsNullOrEmpty(proxy))
+                handler.Proxy = new System.Net.WebProxy(proxy);
             try
             {
-                var response = await client.GetAsync(url).ConfigureAwait(false);
-                text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                if (!response.IsSuccessStatusCode) error = ((int)response.StatusCode) + " " + response.ReasonPhrase;
+                using (var client = new HttpClient(handler) { Timeout = Timeout })
+                {
+                    var response = await client.GetAsync(url).ConfigureAwait(false);
+                    text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    if (!response.IsSuccessStatusCode) error = ((int)response.StatusCode) + " " + response.ReasonPhrase;
+                }
             }
             catch (Exception e)
             {

@@ -2,14 +2,6 @@ using System;
 using System.Collections.Generic;
 using MyTPS;
 using UnityEngine;
-using MyTPS.NPC;
-using MyTPS.Collections;
-using EasyRoads3Dv3;
-using MyTPS.SceneController;
-using MyTPS.EventSystem;
-using UnityEngine.SceneManagement;
-using MyTPS.Hud;
-using MyTPS.Enums;
 
 
 namespace MyTPS.Missions

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace MyTPS
+{
+    /// <summary>
+    /// On a trailer of the Trailer mission. The trailer to take (it has its PointTrailer) is hooked to the
+    /// player's truck that touches it; the delivery marker (without it) is reached by the truck that pulls a
+    /// trailer. Either raises RepeatMissionManager.trig.
+    /// </summary>
+    public class MisTrailerTrig : MonoBehaviour
+    {
+        bool hooked;
+
+        void OnTriggerEnter(Collider other)
+        {
+            Transform player = GameManager.instance.player;
+            Transform truck = player.root;
+            if (truck == player || truck == transform.root || other.transform.root != truck)
+                return;
+            if (transform.Find("PointTrailer"))
+            {
+                if (hooked)
+                    return;
+                hooked = true;
+                transform.parent = truck;
+                RepeatMissionManager.inst.trig = true;
+            }
+            else if (truck.GetComponentInChildren<MisTrailerTrig>())
+            {
+                RepeatMissionManager.inst.trig = true;
+            }
+        }
+    }
+}
