@@ -136,7 +136,8 @@ public static class Program
             k = int.Parse(name.Substring(br + 1, name.Length - br - 2));
             name = name.Substring(0, br);
         }
-        var matches = Host.Objects.Where(g => name.StartsWith("@") ? g.GetComponents<Component>().Any(c => c.GetType().Name == name.Substring(1)) : g.name == name).ToList();
+        // The prefabs are assets, not in the scene: their holder's objects are never found.
+        var matches = Host.Objects.Where(g => g.transform.root.name != "Prefabs").Where(g => name.StartsWith("@") ? g.GetComponents<Component>().Any(c => c.GetType().Name == name.Substring(1)) : g.name == name).ToList();
         var ordered = matches.Where(g => g.activeInHierarchy).Concat(matches.Where(g => !g.activeInHierarchy)).ToList();
         if (ordered.Count < k) throw new Exception("no object " + name);
         return ordered[k - 1];
@@ -185,7 +186,7 @@ public static class Program
     {
         var t = go.transform;
         Host.Print(go.name + (go.activeInHierarchy ? " active" : " inactive") + " at " + t.position + " rotation " + t.eulerAngles
-            + " parent " + (t.parent ? t.parent.name : "none") + " root " + t.root.name);
+            + " parent " + (t.parent ? t.parent.name : "none") + " root " + t.root.name + " children " + t.childCount);
         foreach (var c in go.GetComponents<Component>())
         {
             if (c is Transform) continue;

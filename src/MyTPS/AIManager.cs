@@ -13,7 +13,7 @@ namespace MyTPS
         public float runSpeed = 5f;
         public float damage = 5f;
         public float fireRate = 1.5f;
-        public float range = 40f;
+        public float range = 60f;
         public float fearTime = 5f;
         /// <summary>
         /// Seconds each step of getting into or out of a taxi takes.

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace MyTPS
 {
     /// <summary>
-    /// Marks on the minimap: each follows its object around the player and goes when the object is destroyed.
+    /// Marks on the minimap: each follows its object around the player and goes when the object is destroyed
+    /// or hidden.
     /// </summary>
     public class Minimap : MonoBehaviour
     {
@@ -45,7 +46,7 @@ namespace MyTPS
 
         void LateUpdate()
         {
-            marks.RemoveAll(m => !m.target);
+            marks.RemoveAll(m => !m.target || !m.target.gameObject.activeInHierarchy);
             Vector3 center = GameManager.instance.player.position;
             foreach (var m in marks)
                 m.mapPos = new Vector2((m.target.position.x - center.x) * scale, (m.target.position.z - center.z) * scale);

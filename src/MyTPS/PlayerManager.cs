@@ -192,7 +192,7 @@ namespace MyTPS
 
         /// <summary>
         /// Clears the mission's objects, puts the player (and a car) at the end positions, and turns back on
-        /// what the mission start turned off: missions, saves, police stars, people and traffic.
+        /// what the mission start turned off: missions, saves, police stars, the tank's exit, people and traffic.
         /// </summary>
         void EndMission(Transform playerPos, Transform carPos)
         {
@@ -207,6 +207,7 @@ namespace MyTPS
             GameManager.instance.OnOffSaves(true);
             GameManager.instance.OnOffMissions(true);
             PoliceManager.inst.canStars = true;
+            GameManager.instance.outTank.SetActive(true);
             CreateAI.inst.CreateObjects(true);
             Init(true, true);
         }

@@ -50,12 +50,13 @@ namespace MyTPS
         }
 
         /// <summary>
-        /// A person hit by the car the player drives is knocked down.
+        /// A person the car the player drives runs into is knocked down.
         /// </summary>
         void OnCollisionEnter(Collision collision)
         {
             Transform car = GameManager.instance.player.root;
-            if (!CompareTag("GG") && car != GameManager.instance.player && collision.transform.root == car)
+            var vc = car.GetComponent<VehicleControl>();
+            if (!CompareTag("GG") && collision.transform.root == car && vc && vc.lastPosition != car.position)
                 ExplosionHit(maxHealth, false, false);
         }
     }

@@ -10,6 +10,10 @@ namespace MyTPS
         public float shortBrakeTime = 0.5f;
         public float longBrakeTime = 2f;
         public float brakeTime;
+        /// <summary>
+        /// Where the car stood at the end of the last frame: standing elsewhere now, it has moved.
+        /// </summary>
+        [HideInInspector] public Vector3 lastPosition;
 
         Rigidbody rb;
 
@@ -41,6 +45,11 @@ namespace MyTPS
                 brakeTime -= Time.deltaTime;
                 rb.velocity = Vector3.zero;
             }
+        }
+
+        void LateUpdate()
+        {
+            lastPosition = transform.position;
         }
     }
 }

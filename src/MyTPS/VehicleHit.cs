@@ -14,6 +14,7 @@ namespace MyTPS
         public AudioClip crash;
 
         bool exploded;
+        Transform lastAttacker;
 
         void OnEnable()
         {
@@ -28,6 +29,7 @@ namespace MyTPS
         {
             if (exploded)
                 return;
+            lastAttacker = attacker;
             health -= explode ? health : damage;
             if (!silent && crash)
                 AudioManager.inst.InstSource(crash, transform.position);
@@ -57,7 +59,8 @@ namespace MyTPS
                         rmm.counter++;
                         break;
                     case RepeatMissions.Carmageddon:
-                        if (!players)
+                        // Only an enemy car the player knocks out is an arena hit.
+                        if (!players && lastAttacker && lastAttacker.root == player.root)
                         {
                             rmm.counter++;
                             rmm.GiveCarToArena();
