@@ -1,0 +1,155 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Job 3 (the repeat-mission flow and the three races) and job 7 (boat driving).</summary>
+public class RepeatMissionTests
+{
+    const string CarPointsRace = @"
+move Player StartCarPoints
+wait 3
+move Car(Clone) CarPoint0
+wait 3
+move Car(Clone) CarPoint1
+wait 3
+move Car(Clone) CarPoint2
+wait 3
+";
+
+    static int Count(string output, string text)
+    {
+        return Regex.Matches(output, Regex.Escape(text)).Count;
+    }
+
+    [Fact]
+    public void CarPointsInTimePaysAndPutsThePlayerBackAtTheEnd()
+    {
+        string output = Start.Run(CarPointsRace + @"
+show Player
+show StartBoat
+");
+        Assert.Contains("MessageText: Time is limited, let's go!", output);
+        Assert.Contains("MessageText: Last point, let's go!", output);
+        Assert.Contains("analytics: mis_CarPoints_end", output);
+        Assert.Contains("Mission complete, 500$", output);
+        Assert.Equal(1500, Start.Last(output, "Money:"));
+        Assert.Contains("Player active at (-130.00, 0.00, -80.00)", output);
+        Assert.Contains("StartBoat active", output);
+    }
+
+    [Fact]
+    public void CarPointsClockOutFailsOnceAndTheMissionCanStartAgain()
+    {
+        string output = Start.Run(@"
+move Player StartCarPoints
+wait 36
+show Managers
+show CarPoint0
+move Player 0 0 0
+wait 0.5
+move Player StartCarPoints
+wait 3
+");
+        Assert.Contains("MessageText: 1...", output);
+        Assert.Equal(1, Count(output, "MessageText: Mission failed"));
+        Assert.Equal(1, Count(output, "analytics: mis_CarPoints_death"));
+        Assert.Contains("missionObjects=[]", output);
+        Assert.Contains("marks=[]", output);
+        Assert.Contains("CarPoint0 inactive", output);
+        Assert.Equal(2, Count(output, "analytics: mis_CarPoints_start"));
+        Assert.Equal(1000, Start.Last(output, "Money:"));
+    }
+
+    [Fact]
+    public void CheckpointsCountOnlyInOrderAndEachAddsTenSeconds()
+    {
+        string output = Start.Run(@"
+move Player StartCarPoints
+wait 8
+move Car(Clone) CarPoint1
+wait 1
+move Car(Clone) CarPoint0
+wait 4
+");
+        // Point 1 is not out yet, so only point 0 counts; the clock then goes on from about 24 + 10.
+        Assert.DoesNotContain("Last point", output);
+        Assert.Contains("MessageText: New point, let's go!", output);
+        int clock = int.Parse(Regex.Match(output.Substring(output.IndexOf("New point")), @"MessageText: (\d+)\.\.\.").Groups[1].Value);
+        Assert.InRange(clock, 30, 33);
+    }
+
+    [Fact]
+    public void FailedMissionRestartsFromCurrentMission()
+    {
+        string output = Start.Run(@"
+move Player StartCarPoints
+wait 36
+call Managers RepeatMissionManager.StartMission currentMission
+wait 3
+show Player
+");
+        Assert.Equal(2, Count(output, "analytics: mis_CarPoints_start"));
+        Assert.Contains("parent Seat0 root Car(Clone)", output);
+    }
+
+    [Fact]
+    public void HeliPointsPaysAfterTheLastPoint()
+    {
+        string output = Start.Run(@"
+move Player StartHeliPoints
+wait 3
+move Heli(Clone) HeliPoint0
+wait 1
+move Heli(Clone) HeliPoint1
+wait 1
+move Heli(Clone) HeliPoint2
+wait 2
+");
+        Assert.Contains("MessageText: Higher and higher, let's go!", output);
+        Assert.Contains("analytics: mis_HeliPoints_end", output);
+        Assert.Contains("Mission complete, 600$", output);
+    }
+
+    [Fact]
+    public void BoatRacePaysAndSendsItsOwnEndEvent()
+    {
+        string output = Start.Run(@"
+move Player StartBoat
+wait 3
+move Boat(Clone) BoatPoint0
+wait 3
+move Boat(Clone) BoatPoint1
+wait 3
+move Boat(Clone) BoatPoint2
+wait 3
+");
+        Assert.Contains("analytics: mis_Boat_end", output);
+        Assert.DoesNotContain("mis_CarPoints_end", output);
+        Assert.Contains("Mission complete, 550$", output);
+    }
+
+    [Fact]
+    public void BoatDrivesSteersAndBouncesOffThePier()
+    {
+        string output = Start.Run(@"
+move Player StartBoat
+wait 3
+show Boat(Clone)
+hold W 3
+show Boat(Clone)
+hold D 2
+show Boat(Clone)
+show MainCamera
+move Boat(Clone) -40 0.3 596
+hold W 0.2
+show Boat(Clone)
+");
+        var at = Regex.Matches(output, @"Boat\(Clone\) active at \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\) rotation \((-?[\d.]+), (-?[\d.]+)");
+        Assert.Equal(4, at.Count);
+        float z0 = float.Parse(at[0].Groups[3].Value), z1 = float.Parse(at[1].Groups[3].Value);
+        Assert.True(z1 > z0 + 5, "forward");
+        float yaw = float.Parse(at[2].Groups[5].Value);
+        Assert.InRange(yaw, 10, 180);
+        Assert.Contains("boat=Boat(Clone)", output);
+        Assert.True(float.Parse(at[3].Groups[3].Value) < 596, "bounced back off the pier");
+    }
+}
