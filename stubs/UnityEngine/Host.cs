@@ -67,7 +67,7 @@ namespace UnityEngine
 
         public static void Print(string line) { Out.WriteLine("[" + gameTime.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "] " + line); }
 
-        /// <summary>Empties the scene and starts the clock and the random generator again; prefs are read again.</summary>
+        /// <summary>Empties the scene and starts the clock, the instance IDs and the random generator again; prefs are read again.</summary>
         public static void Reset()
         {
             objects.Clear();
@@ -78,6 +78,7 @@ namespace UnityEngine
             errorCounts.Clear();
             gameTime = 0;
             FrameCount = 0;
+            Object.lastID = 0;
             Random.InitState(0);
             PlayerPrefs.Load();
             UnityEngine.Analytics.Analytics.Events.Clear();

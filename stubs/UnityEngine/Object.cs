@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int lastID;
+        internal static int lastID;
         readonly int instanceID = ++lastID;
         string objectName = string.Empty;
         internal bool destroyed;
