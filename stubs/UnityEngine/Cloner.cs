@@ -46,7 +46,7 @@ namespace UnityEngine
 
         static GameObject Build(GameObject original, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(original.name) { tag = original.tag, layer = original.layer };
+            var go = new GameObject(original.name) { tag = original.tag };
             go.active = original.active;
             map[original] = go;
             Transform from = original.transform, to = go.transform;

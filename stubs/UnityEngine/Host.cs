@@ -473,14 +473,7 @@ namespace UnityEngine
             Bounds a = self.bounds, b = other.bounds;
             Vector3 lo = new Vector3(Math.Max(a.min.x, b.min.x), Math.Max(a.min.y, b.min.y), Math.Max(a.min.z, b.min.z));
             Vector3 hi = new Vector3(Math.Min(a.max.x, b.max.x), Math.Min(a.max.y, b.max.y), Math.Min(a.max.z, b.max.z));
-            Rigidbody ra = self.attachedRigidbody, rb = other.attachedRigidbody;
-            Vector3 va = ra ? ra.velocity : Vector3.zero, vb = rb ? rb.velocity : Vector3.zero;
-            return new Collision
-            {
-                collider = other,
-                contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = (a.center - b.center).normalized } },
-                relativeVelocity = vb - va
-            };
+            return new Collision { collider = other, contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f } } };
         }
 
         /// <summary>To the collider's object, and to its rigid body's object when that is another; disabled scripts too.</summary>

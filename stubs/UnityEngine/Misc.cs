@@ -55,8 +55,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Set(key, value.Replace('\n', ' ')); }
 
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-
         static void Set(string key, string value)
         {
             values[key] = value;
@@ -67,11 +65,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Print("log: " + message); }
-        public static void LogWarning(object message) { Host.Print("warning: " + message); }
-        public static void LogError(object message) { Host.Print("error: " + message); }
     }
 
-    public enum KeyCode { None, W, A, S, D, Space, Escape, E, F }
+    public enum KeyCode { None, W, A, S, D }
 
     /// <summary>Keys held through the host (the start's hold command).</summary>
     public static class Input
@@ -79,7 +75,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return Host.IsHeld(key.ToString()); }
     }
 
-    public enum HumanBodyBones { Hips, Spine, Chest, Neck, Head, LeftHand, RightHand, LeftFoot, RightFoot }
+    public enum HumanBodyBones { Hips, Spine, Chest, Head, LeftHand, RightHand }
 
     /// <summary>No animation runs: parameters and look-at values are kept for the scripts and the host to read.</summary>
     public class Animator : Behaviour
@@ -89,12 +85,6 @@ namespace UnityEngine
         public Vector3 lookAtPosition;
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-
-        public bool GetBool(string name)
-        {
-            bool b;
-            return bools.TryGetValue(name, out b) && b;
-        }
 
         public void SetLookAtWeight(float weight, float bodyWeight = 0f, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f)
         {
@@ -111,8 +101,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1f;
-        public float volume = 1f;
-        public bool loop;
         public bool isPlaying;
         public AudioClip lastPlayed;
         public int plays;
@@ -124,8 +112,6 @@ namespace UnityEngine
             plays++;
         }
 
-        public void Stop() { isPlaying = false; }
-
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 
         public void PlayOneShot(AudioClip c, float volumeScale)
@@ -135,10 +121,7 @@ namespace UnityEngine
         }
     }
 
-    public class Camera : Behaviour
-    {
-        public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
-    }
+    public class Camera : Behaviour { }
 
     public class Sprite : Object { }
 

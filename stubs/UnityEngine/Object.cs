@@ -89,7 +89,6 @@ namespace UnityEngine
         internal bool active = true;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -258,7 +257,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return isOn; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -269,9 +267,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { Host.StopCoroutine(routine); }
 
-        public void StopAllCoroutines() { Host.StopCoroutines(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]

@@ -22,11 +22,6 @@ namespace UnityEngine
             return a.x < d.x && c.x < b.x && a.y < d.y && c.y < b.y && a.z < d.z && c.z < b.z;
         }
 
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
     }
 
     public abstract class Collider : Component
@@ -97,16 +92,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1f;
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
     }
 
     public class Collision
@@ -114,7 +105,6 @@ namespace UnityEngine
         public Collider collider;
         public ContactPoint[] contacts;
         public Vector3 impulse;
-        public Vector3 relativeVelocity;
 
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public Transform transform { get { return rigidbody ? rigidbody.transform : collider.transform; } }
@@ -124,7 +114,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
 
@@ -152,21 +141,19 @@ namespace UnityEngine
             {
                 if (c.isTrigger) continue;
                 float t;
-                Vector3 n;
-                if (Enter(c.bounds, origin, d, out t, out n) && t <= best)
+                if (Enter(c.bounds, origin, d, out t) && t <= best)
                 {
                     best = t;
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c };
+                    hitInfo = new RaycastHit { point = origin + d * t, distance = t, collider = c };
                 }
             }
             return found;
         }
 
-        static bool Enter(Bounds b, Vector3 o, Vector3 d, out float tEnter, out Vector3 normal)
+        static bool Enter(Bounds b, Vector3 o, Vector3 d, out float tEnter)
         {
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-            normal = Vector3.zero;
             Vector3 lo = b.min, hi = b.max;
             for (int axis = 0; axis < 3; axis++)
             {
@@ -180,14 +167,8 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (la - oa) / da, t2 = (ha - oa) / da;
-                float sign = -1f;
-                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; sign = 1f; }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    normal = new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0);
-                }
-                tMax = Math.Min(tMax, t2);
+                tMin = Math.Max(tMin, Math.Min(t1, t2));
+                tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
             tEnter = tMin;
             return tMin <= tMax && tMin > 0f;
