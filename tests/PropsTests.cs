@@ -44,13 +44,13 @@ show Player
     public void BoxBrokenByAVehicleFailsTheRunningJob()
     {
         string output = Start.Run(@"
-call Player DriveVehicle.FastIn Car Truck
+call Player DriveVehicle.FastIn Car Taxi
 click BtnStartMission
 wait 0.5
-move Truck Box
+move Taxi Box
 wait 0.2
 show Box
-call Player DriveVehicle.FastIn Car Truck
+call Player DriveVehicle.FastIn Car Taxi
 ");
         Assert.Contains("MessageText: Mission canceled", output);
         Assert.Contains("refused: no object Box", output);

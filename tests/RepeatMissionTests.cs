@@ -7,6 +7,8 @@ public class RepeatMissionTests
     const string CarPointsRace = @"
 move Player StartCarPoints
 wait 3
+show StartBoat
+show SavePoint1
 move Car(Clone) CarPoint0
 wait 3
 move Car(Clone) CarPoint1
@@ -26,6 +28,8 @@ wait 3
         string output = Start.Run(CarPointsRace + @"
 show Player
 show StartBoat
+show SavePoint1
+show Car(Clone)
 ");
         Assert.Contains("MessageText: Time is limited, let's go!", output);
         Assert.Contains("MessageText: Last point, let's go!", output);
@@ -33,7 +37,10 @@ show StartBoat
         Assert.Contains("Mission complete, 500$", output);
         Assert.Equal(1500, Start.Last(output, "Money:"));
         Assert.Contains("Player active at (-130.00, 0.00, -80.00)", output);
-        Assert.Contains("StartBoat active", output);
+        Assert.Contains("Car(Clone) active at (-124.00, 0.00, -76.00)", output);
+        // Start and save points are off for the race, and on again after it.
+        Assert.True(output.IndexOf("StartBoat inactive") < output.IndexOf("StartBoat active"));
+        Assert.True(output.IndexOf("SavePoint1 inactive") < output.IndexOf("SavePoint1 active"));
     }
 
     [Fact]
@@ -138,18 +145,21 @@ hold W 3
 show Boat(Clone)
 hold D 2
 show Boat(Clone)
+hold HLeft 2
+show Boat(Clone)
 show MainCamera
 move Boat(Clone) -40 0.3 596
 hold W 0.2
 show Boat(Clone)
 ");
         var at = Regex.Matches(output, @"Boat\(Clone\) active at \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\) rotation \((-?[\d.]+), (-?[\d.]+)");
-        Assert.Equal(4, at.Count);
+        Assert.Equal(5, at.Count);
         float z0 = float.Parse(at[0].Groups[3].Value), z1 = float.Parse(at[1].Groups[3].Value);
         Assert.True(z1 > z0 + 5, "forward");
         float yaw = float.Parse(at[2].Groups[5].Value);
         Assert.InRange(yaw, 10, 180);
+        Assert.True(float.Parse(at[3].Groups[5].Value) < yaw, "on-screen steering");
         Assert.Contains("boat=Boat(Clone)", output);
-        Assert.True(float.Parse(at[3].Groups[3].Value) < 596, "bounced back off the pier");
+        Assert.True(float.Parse(at[4].Groups[3].Value) < 596, "bounced back off the pier");
     }
 }

@@ -109,6 +109,7 @@ show VehicleHud
         Assert.Contains("hp=400 health=400", output);
         Assert.Equal(30 * Start.Last(output, "ArenaHits: Hits:"), Start.Last(output, "Mission complete,"));
         Assert.Contains("hidden VehicleHud", output);
+        Assert.DoesNotContain("shown OutVeh", output);
     }
 
     [Fact]
@@ -116,12 +117,17 @@ show VehicleHud
     {
         string output = Start.Run(@"
 move Player StartBattleHelic
-wait 4
+wait 3
+show Heli(Clone)
+wait 1
+show Heli(Clone)
 call Heli(Clone) VehicleHit.HitVehicle 40 Player false false
 wait 1
 call Heli(Clone) VehicleHit.HitVehicle 70 Player false false
 wait 3
 ");
+        var at = System.Text.RegularExpressions.Regex.Matches(output, @"Heli\(Clone\) active at (\([^)]*\))");
+        Assert.NotEqual(at[0].Groups[1].Value, at[1].Groups[1].Value);
         Assert.Contains("HeliHealth: Helicopter 100", output);
         Assert.Contains("HeliHealth: Helicopter 60", output);
         Assert.Contains("hidden HeliBar", output);

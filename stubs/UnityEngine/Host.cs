@@ -67,9 +67,17 @@ namespace UnityEngine
 
         public static void Print(string line) { Out.WriteLine("[" + gameTime.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "] " + line); }
 
-        /// <summary>Empties the scene and starts the clock, the instance IDs and the random generator again; prefs are read again.</summary>
+        /// <summary>
+        /// Unloads the scene (its objects count as destroyed) and starts the clock, the instance IDs and the random
+        /// generator again; prefs are read again.
+        /// </summary>
         public static void Reset()
         {
+            foreach (var go in objects)
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             pendingDestroy.Clear();
@@ -98,13 +106,6 @@ namespace UnityEngine
         public static void Hold(string keyOrButton) { held.Add(keyOrButton); }
         public static void Release(string keyOrButton) { held.Remove(keyOrButton); }
         public static bool IsHeld(string keyOrButton) { return held.Contains(keyOrButton); }
-
-        /// <summary>Runs frames for the given seconds of game time.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / DeltaTime);
-            for (int i = 0; i < frames; i++) Frame();
-        }
 
         public static void Frame()
         {
