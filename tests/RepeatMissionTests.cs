@@ -135,31 +135,38 @@ wait 3
     }
 
     [Fact]
-    public void BoatDrivesSteersAndBouncesOffThePier()
+    public void BoatBobsThrottlesReversesSteersAndBouncesOffThePier()
     {
         string output = Start.Run(@"
-move Player StartBoat
-wait 3
-show Boat(Clone)
+call Player DriveVehicle.FastIn Boat Boat
+wait 1
+show Boat
+wait 1
+show Boat
 hold W 3
-show Boat(Clone)
-hold D 2
-show Boat(Clone)
-hold HLeft 2
-show Boat(Clone)
+show Boat
+wait 6
+show Boat
+hold S 3
+show Boat
+hold HRight 2
+show Boat
+hold A 3
+show Boat
 show MainCamera
-move Boat(Clone) -40 0.3 596
-hold W 0.2
-show Boat(Clone)
+move Boat -40 0.3 596
+hold HUp 0.3
+show Boat
 ");
-        var at = Regex.Matches(output, @"Boat\(Clone\) active at \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\) rotation \((-?[\d.]+), (-?[\d.]+)");
-        Assert.Equal(5, at.Count);
-        float z0 = float.Parse(at[0].Groups[3].Value), z1 = float.Parse(at[1].Groups[3].Value);
-        Assert.True(z1 > z0 + 5, "forward");
-        float yaw = float.Parse(at[2].Groups[5].Value);
-        Assert.InRange(yaw, 10, 180);
-        Assert.True(float.Parse(at[3].Groups[5].Value) < yaw, "on-screen steering");
-        Assert.Contains("boat=Boat(Clone)", output);
-        Assert.True(float.Parse(at[4].Groups[3].Value) < 596, "bounced back off the pier");
+        var at = Regex.Matches(output, @"Boat active at \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\) rotation \((-?[\d.]+), (-?[\d.]+)");
+        System.Func<int, int, float> v = (i, g) => float.Parse(at[i].Groups[g].Value, System.Globalization.CultureInfo.InvariantCulture);
+        Assert.Equal(8, at.Count);
+        Assert.NotEqual(v(0, 2), v(1, 2));
+        Assert.True(v(2, 3) > v(1, 3) + 5, "throttle");
+        Assert.True(v(4, 3) < v(3, 3), "reverse");
+        Assert.InRange(v(5, 5), 10, 180);
+        Assert.True(v(6, 5) > 180 || v(6, 5) < v(5, 5), "steered back");
+        Assert.Contains("CameraMove: boat=Boat", output);
+        Assert.True(v(7, 3) < 596, "bounced back off the pier");
     }
 }
