@@ -102,7 +102,11 @@ public class WorldTests
                     using (var client = listener.AcceptTcpClient())
                     {
                         var stream = client.GetStream();
-                        stream.Read(new byte[4096], 0, 4096);
+                        var request = new StringBuilder();
+                        var buffer = new byte[4096];
+                        int read;
+                        while (!request.ToString().Contains("\r\n\r\n") && (read = stream.Read(buffer, 0, buffer.Length)) > 0)
+                            request.Append(Encoding.ASCII.GetString(buffer, 0, read));
                         var answer = Encoding.ASCII.GetBytes((n == 0 ? "HTTP/1.1 503 Unavailable" : "HTTP/1.1 200 OK") + "\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok");
                         stream.Write(answer, 0, answer.Length);
                     }
