@@ -9,10 +9,10 @@ namespace MyTPS
     {
         void OnTriggerEnter(Collider other)
         {
-            Transform player = GameManager.instance.player;
-            if (player.root == player || other.transform.root != player.root)
+            Transform car = GameManager.instance.PlayerVehicle(other);
+            if (!car)
                 return;
-            var vh = player.root.GetComponent<VehicleHit>();
+            var vh = car.GetComponent<VehicleHit>();
             if (vh)
                 vh.health = vh.hp;
             PlayerManager.inst.TextMessage(2, "Car repaired", true);

@@ -42,6 +42,14 @@ namespace MyTPS
             player.rotation = point.rotation;
         }
 
+        /// <summary>
+        /// The vehicle the player drives, when the collider belongs to it; else null.
+        /// </summary>
+        public Transform PlayerVehicle(Collider other)
+        {
+            return player.root != player && other.transform.root == player.root ? player.root : null;
+        }
+
         public void OffSaves()
         {
             OnOffSaves(false);

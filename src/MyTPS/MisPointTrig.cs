@@ -11,8 +11,7 @@ namespace MyTPS
     {
         void OnTriggerEnter(Collider other)
         {
-            Transform player = GameManager.instance.player;
-            if (player.root == player || other.transform.root != player.root)
+            if (!GameManager.instance.PlayerVehicle(other))
                 return;
             var rmm = RepeatMissionManager.inst;
             int id = rmm.currentMission.missionID;

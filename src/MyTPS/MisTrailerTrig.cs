@@ -13,9 +13,8 @@ namespace MyTPS
 
         void OnTriggerEnter(Collider other)
         {
-            Transform player = GameManager.instance.player;
-            Transform truck = player.root;
-            if (truck == player || truck == transform.root || other.transform.root != truck)
+            Transform truck = GameManager.instance.PlayerVehicle(other);
+            if (!truck || truck == transform.root)
                 return;
             if (transform.Find("PointTrailer"))
             {

@@ -9,21 +9,15 @@ namespace MyTPS
     {
         void OnTriggerEnter(Collider other)
         {
-            Transform car = PlayerCar(other);
+            Transform car = GameManager.instance.PlayerVehicle(other);
             if (car)
                 MissionController.inst.PlayerCarInPlace(car);
         }
 
         void OnTriggerExit(Collider other)
         {
-            if (PlayerCar(other))
+            if (GameManager.instance.PlayerVehicle(other))
                 MissionController.inst.PlayerOutOfPlace();
-        }
-
-        static Transform PlayerCar(Collider other)
-        {
-            Transform player = GameManager.instance.player;
-            return player.root != player && other.transform.root == player.root ? player.root : null;
         }
     }
 }
