@@ -99,6 +99,25 @@ show Player
     }
 
     [Fact]
+    public void LaterMissionOfTheSessionSkipsTheFadeAndStillPays()
+    {
+        string output = Start.Run(CarPointsRace + @"
+wait 3
+move Player StartHeliPoints
+wait 3
+move Heli(Clone) HeliPoint0
+wait 1
+move Heli(Clone) HeliPoint1
+wait 1
+move Heli(Clone) HeliPoint2
+wait 2
+");
+        string later = output.Substring(output.IndexOf("mis_HeliPoints_start"));
+        Assert.DoesNotContain("shown BlackPanel", later);
+        Assert.Contains("Mission complete, 600$", later);
+    }
+
+    [Fact]
     public void HeliPointsPaysAfterTheLastPoint()
     {
         string output = Start.Run(@"

@@ -62,6 +62,20 @@ wait 20
     }
 
     [Fact]
+    public void WoundedSniperTargetGoesBackToItsWayAndEscapes()
+    {
+        string output = Start.Run(@"
+move Player StartSniper
+wait 4
+click Weapon15
+wait 3
+call SniperTarget(Clone) StatesManager.ExplosionHit 50 false false
+wait 60
+");
+        Assert.Contains("Mission complete, 0$", output);
+    }
+
+    [Fact]
     public void RpgPaysAHundredAHitAndAHitEndsItsWave()
     {
         string output = Start.Run(@"

@@ -122,7 +122,8 @@ namespace MyTPS
         }
 
         /// <summary>
-        /// A person who may be frightened runs away, unless it sits in a car or fights.
+        /// A person who may be frightened runs away, unless it sits in a car or fights; a mission person goes
+        /// back to its mission way once the fear time passes.
         /// </summary>
         public void Frighten()
         {
@@ -165,7 +166,7 @@ namespace MyTPS
                     if (aiState == AIStates.onFire)
                         sm.ExplosionHit(10f * Time.deltaTime, false, true);
                     else if (t <= 0)
-                        ChangeAIState(AIStates.walk);
+                        ChangeAIState(mission ? AIStates.mission : AIStates.walk);
                     break;
                 case AIStates.walkAway:
                     MoveTo(transform.position + transform.forward);

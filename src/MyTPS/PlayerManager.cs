@@ -198,7 +198,6 @@ namespace MyTPS
         {
             var rmm = RepeatMissionManager.inst;
             rmm.missionOn = false;
-            rmm.second = false;
             GameManager.instance.TeleportPlayer(playerPos);
             rmm.MisObjsClear();
             if (carPos)
