@@ -17,6 +17,17 @@ move Car(Clone) CarPoint2
 wait 3
 ";
 
+    const string HeliPointsRace = @"
+move Player StartHeliPoints
+wait 3
+move Heli(Clone) HeliPoint0
+wait 1
+move Heli(Clone) HeliPoint1
+wait 1
+move Heli(Clone) HeliPoint2
+wait 2
+";
+
     static int Count(string output, string text)
     {
         return Regex.Matches(output, Regex.Escape(text)).Count;
@@ -101,17 +112,7 @@ show Player
     [Fact]
     public void LaterMissionOfTheSessionSkipsTheFadeAndStillPays()
     {
-        string output = Start.Run(CarPointsRace + @"
-wait 3
-move Player StartHeliPoints
-wait 3
-move Heli(Clone) HeliPoint0
-wait 1
-move Heli(Clone) HeliPoint1
-wait 1
-move Heli(Clone) HeliPoint2
-wait 2
-");
+        string output = Start.Run(CarPointsRace + "wait 3\n" + HeliPointsRace);
         string later = output.Substring(output.IndexOf("mis_HeliPoints_start"));
         Assert.DoesNotContain("shown BlackPanel", later);
         Assert.Contains("Mission complete, 600$", later);
@@ -120,16 +121,7 @@ wait 2
     [Fact]
     public void HeliPointsPaysAfterTheLastPoint()
     {
-        string output = Start.Run(@"
-move Player StartHeliPoints
-wait 3
-move Heli(Clone) HeliPoint0
-wait 1
-move Heli(Clone) HeliPoint1
-wait 1
-move Heli(Clone) HeliPoint2
-wait 2
-");
+        string output = Start.Run(HeliPointsRace);
         Assert.Contains("MessageText: Higher and higher, let's go!", output);
         Assert.Contains("analytics: mis_HeliPoints_end", output);
         Assert.Contains("Mission complete, 600$", output);
