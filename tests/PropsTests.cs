@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -7,7 +8,7 @@ public class PropsTests
 {
     static Vector Position(string output, string name, int nth = 0)
     {
-        var m = Regex.Matches(output, Regex.Escape(name) + @" active at \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\) rotation \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\)")[nth];
+        var m = Regex.Matches(output, Regex.Escape(name) + @" (?:in)?active at \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\) rotation \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\)")[nth];
         Func<int, float> g = i => float.Parse(m.Groups[i].Value, System.Globalization.CultureInfo.InvariantCulture);
         return new Vector { x = g(1), y = g(2), z = g(3), rx = g(4), ry = g(5), rz = g(6) };
     }
@@ -90,6 +91,10 @@ show House1
 move Player 100 0 100
 wait 0.1
 show House1
+move Player 100 0 140
+wait 0.1
+show House1
+show House2
 move Player 0 0 0
 wait 0.1
 show House1
@@ -99,7 +104,8 @@ show Hover
         Assert.Contains("Player active at (1500.00, 0.00, 0.00)", output);
         Assert.Contains("Player active at (0.00, 0.00, 650.00)", output);
         var house = Regex.Matches(output, @"BoxCollider: center=\(0.00, 3.00, 0.00\) size=\(10.00, 6.00, 10.00\) enabled=(\w+)");
-        Assert.Equal("False True False", house[0].Groups[1].Value + " " + house[1].Groups[1].Value + " " + house[2].Groups[1].Value);
+        // From Area1 into Area2 turns House1's collider off and House2's on.
+        Assert.Equal("False True False True False", string.Join(" ", house.Select(m => m.Groups[1].Value)));
         Assert.Contains("MeshCollider: convex=False enabled=False", output);
         Assert.Contains("Hover active at (90.00, 0.50, 30.00)", output);
     }

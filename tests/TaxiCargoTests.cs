@@ -159,4 +159,18 @@ wait 0.5
         Assert.Contains("sharedMesh=Mesh(4 vertices, 2 triangles)", output);
         Assert.Contains("target=StopPlace", output);
     }
+
+    [Fact]
+    public void RibbonGoesAroundAHouseInTheWay()
+    {
+        string output = Start.Run(TaxiToPickup + @"
+move Taxi 100 0 85
+wait 1
+show RouteLine
+show RouteFollower
+");
+        Assert.Contains("sharedMesh=Mesh(6 vertices, 4 triangles)", output);
+        Assert.Contains("RouteFollower active at (100.00, 0.00, 85.00)", output);
+        Assert.Contains("setDest=False", output);
+    }
 }

@@ -64,8 +64,9 @@ public class WorldTests
     public void DailyGiftIsTakenOnceADayAndTheNextOneComesTheNextDay()
     {
         string prefs = Start.NewPrefs();
-        string first = Start.Run("click Take1\nwait 0.1\n", prefs);
+        string first = Start.Run("click Gift2\nclick Gift1\nwait 0.1\n", prefs);
         Assert.Contains("shown GiftPanel", first);
+        Assert.Contains("refused: Gift2 is not interactable", first);
         Assert.Equal(1100, Start.Last(first, "Money:"));
         Assert.Contains("hidden GiftPanel", first);
 

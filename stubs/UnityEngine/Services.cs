@@ -1,6 +1,7 @@
 // Stand-in for Unity's navigation (UnityEngine.AI) and analytics (UnityEngine.Analytics). There is no baked
-// navigation mesh: a path is the straight line when no solid collider stands between its ends. Analytics
-// events are recorded and printed, nothing is sent. Not Unity.
+// navigation mesh: a path is the straight line when no solid collider stands between its ends, or else the
+// shortest clear way around the box of the first collider in the way. Analytics events are recorded and
+// printed, nothing is sent. Not Unity.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -14,17 +15,49 @@ namespace UnityEngine.AI
 
     public static class NavMesh
     {
+        /// <summary>
+        /// The straight line, or a way by one corner or two neighbouring corners of the blocking box, widened
+        /// by a metre: the shortest whose legs are all clear. False when no such way is found.
+        /// </summary>
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
-            Vector3 d = targetPosition - sourcePosition;
-            RaycastHit hit;
-            if (d.sqrMagnitude > 0f && Physics.Raycast(sourcePosition, d, out hit, d.magnitude))
+            path.ClearCorners();
+            Collider block = Blocker(sourcePosition, targetPosition);
+            if (block == null)
             {
-                path.ClearCorners();
-                return false;
+                path.corners = new[] { sourcePosition, targetPosition };
+                return true;
             }
-            path.corners = new[] { sourcePosition, targetPosition };
-            return true;
+            Bounds b = block.bounds;
+            var ring = new Vector3[4];
+            for (int i = 0; i < 4; i++)
+                ring[i] = new Vector3(i == 0 || i == 3 ? b.min.x - 1f : b.max.x + 1f, sourcePosition.y, i < 2 ? b.min.z - 1f : b.max.z + 1f);
+            float best = float.MaxValue;
+            for (int i = 0; i < 4; i++)
+            {
+                for (int step = -1; step <= 1; step++)
+                {
+                    var way = step == 0
+                        ? new[] { sourcePosition, ring[i], targetPosition }
+                        : new[] { sourcePosition, ring[i], ring[(i + step + 4) % 4], targetPosition };
+                    float length = 0f;
+                    for (int k = 1; k < way.Length && length < best; k++)
+                        length = Blocker(way[k - 1], way[k]) == null ? length + Vector3.Distance(way[k - 1], way[k]) : float.MaxValue;
+                    if (length < best)
+                    {
+                        best = length;
+                        path.corners = way;
+                    }
+                }
+            }
+            return path.corners.Length > 0;
+        }
+
+        static Collider Blocker(Vector3 from, Vector3 to)
+        {
+            Vector3 d = to - from;
+            RaycastHit hit;
+            return d.sqrMagnitude > 0f && Physics.Raycast(from, d, out hit, d.magnitude) ? hit.collider : null;
         }
     }
 
