@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -76,6 +77,26 @@ public class WorldTests
         string nextDay = Start.Run("click Take1\nclick Take2\nwait 0.1\n", prefs);
         Assert.Contains("refused: Take1 is hidden", nextDay);
         Assert.Equal(1300, Start.Last(nextDay, "Money:"));
+    }
+
+    [Fact]
+    public void TakenGiftStaysTakenAfterTheLanguageChanges()
+    {
+        string prefs = Start.NewPrefs();
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Start.Run("click Take1\nwait 0.1\n", prefs);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            string output = Start.Run("wait 0.1\n", prefs);
+            Assert.DoesNotContain("error:", output);
+            Assert.DoesNotContain("shown GiftPanel", output);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,11 +34,14 @@ namespace MyTPS
             lastDay = PlayerPrefs.GetInt("Day", 1);
             string lastDate = PlayerPrefs.GetString("LastGiftDate", string.Empty);
 
-            // With no saved date, yesterday is assumed so the first gift can be taken.
+            // With no saved date, yesterday is assumed so the first gift can be taken. A date
+            // saved earlier in the device's own culture is read in it; one that neither culture
+            // reads (the language changed since) reads as the earliest date, so the day's gift
+            // can be taken.
             DateTime last = DateTime.Now.AddDays(-1);
 
-            if (lastDate != string.Empty)
-                last = DateTime.Parse(lastDate);
+            if (lastDate != string.Empty && !DateTime.TryParse(lastDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out last))
+                DateTime.TryParse(lastDate, out last);
 
             panelGifts.SetActive(true);
 
@@ -103,9 +107,9 @@ namespace MyTPS
                 {
                     PlayerManager.inst.TakeMoney(d.money);
                     PlayerPrefs.SetInt("Day", d.day + 1 == 6 ? 1 : d.day + 1);
-                    // Written as a long date string and read back with DateTime.Parse, so both
-                    // rely on the same culture.
-                    PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToLongDateString());
+                    // Written as a long date string in the invariant culture and read back in
+                    // it, so a change of the device's language or region keeps it readable.
+                    PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToString("D", CultureInfo.InvariantCulture));
                     panelGifts.SetActive(false);
 
                     PlayerManager.inst.Save(true);
