@@ -1749,7 +1749,7 @@ namespace MyTPS
             }
 
             // timer may go below zero here. The waiting loops test timer > 0, and GPTA/GCTA test
-            // timer < 0 to detect that the arena has ended.
+            // timer < 0 to detect that the arena has ended (missionStop, that it was stopped).
             if (timerOnSpawn)
             {
                 timer -= Time.deltaTime;
@@ -1998,9 +1998,10 @@ namespace MyTPS
         private IEnumerator GPTA()
         {
             yield return new WaitForSeconds(0.5f);
-            // A spawn requested after the arena clock ran out is dropped after the delay. timer
-            // falls below zero only through the Update countdown.
-            if (timer < 0)
+            // A spawn requested after the arena clock ran out, or after the mission was stopped,
+            // is dropped after the delay. timer falls below zero only through the Update
+            // countdown, and StopMission leaves it where it was.
+            if (timer < 0 || missionStop)
             {
                 yield break;
             }
@@ -2021,10 +2022,10 @@ namespace MyTPS
 
         private IEnumerator GCTA()
         {
-            // The 5 second delay spaces out replacement cars. The timer check below keeps a car
-            // from appearing after the round.
+            // The 5 second delay spaces out replacement cars. The checks below keep a car from
+            // appearing after the round or after the mission was stopped.
             yield return new WaitForSeconds(5f);
-            if (timer < 0)
+            if (timer < 0 || missionStop)
             {
                 yield break;
             }
