@@ -11,9 +11,9 @@ namespace MyTPS
 			// counts as drowning.
 			float z = transform.position.y - other.transform.position.y;
 
-			if(other.CompareTag("GG") && z > 1.5f)
+			if(other.CompareTag("GG") && z > 1.5f && !other.GetComponent<StatesManager>().dead)
 			{
-			    // Damage of 999 is meant to kill outright.
+			    // Damage of 999 is meant to kill outright; a player already dead is not counted again.
 			    other.GetComponent<StatesManager>().ExplosionHit(999,false,false);
 				Analytics.CustomEvent ("death_from_water");
 			}
@@ -29,10 +29,10 @@ namespace MyTPS
 						PlayerManager.inst.player.GetComponent<DriveVehicle> ().FastOut ();
 					}
 				}
-				if(other.transform.root.GetComponent<VehicleHit>())
+				if(other.transform.root.GetComponent<VehicleHit>() && other.transform.root.GetComponent<VehicleHit>().health > 0)
 				{
 					// Damage of 9999 destroys any vehicle that touches the water, whoever is
-					// inside.
+					// inside. One already blown up waits for its removal and is not counted again.
 					other.transform.root.GetComponent<VehicleHit>().HitVehicle(9999,null,false,false);
 					Analytics.CustomEvent ("death_from_water");
 				}
