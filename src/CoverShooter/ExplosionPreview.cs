@@ -19,9 +19,16 @@ namespace CoverShooter
         private void Awake()
         {
             _renderer = GetComponent<Renderer>();
-            // A private material copy keeps the shared asset from being modified.
-            _material = Instantiate(_renderer.material);
+            // A private material copy keeps the shared asset from being modified. It is made from
+            // sharedMaterial, since reading material would already make a copy of its own, and
+            // it is destroyed with the component.
+            _material = Instantiate(_renderer.sharedMaterial);
             _renderer.material = _material;
+        }
+
+        private void OnDestroy()
+        {
+            DestroyImmediate(_material);
         }
 
         private void OnRenderObject()
