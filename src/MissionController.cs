@@ -150,13 +150,13 @@ public class MissionController : MonoBehaviour
         switch (vehicleType)
         {
             case VehicleType.Taxi:
-                Analytics.CustomEvent("taxi_start");
+                Analytics.CustomEvent(AnalyticsEvent.TAXI_START);
                 PlayerManager.inst.TextMessage(4, "Take the passenger", true);
                 missionTaxi.SetActive(true);
                 currentMission = missionTaxi;
                 break;
             case VehicleType.Cargo:
-                Analytics.CustomEvent("cargo_start");
+                Analytics.CustomEvent(AnalyticsEvent.CARGO_START);
                 PlayerManager.inst.TextMessage(4, "Take the cargo", true);
                 missionCargo.SetActive(true);
                 currentMission = missionCargo;

@@ -138,7 +138,7 @@ namespace MyTPS
                 cargoTaked = false;
                 if(SocialInstance.Instance)
                     SocialInstance.Instance.UnlockAchievement("CARGO_ACHIEVEMENT_ID");
-                Analytics.CustomEvent("cargo_complete");
+                Analytics.CustomEvent(AnalyticsEvent.CARGO_COMPLETE);
                 transform.parent.SendMessage("MissionComplete", distance);
             }
 

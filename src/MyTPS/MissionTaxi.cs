@@ -121,7 +121,7 @@ namespace MyTPS
             {
                 if(SocialInstance.Instance)
                     SocialInstance.Instance.UnlockAchievement("TAXI_ACHIEVEMENT_ID");
-                Analytics.CustomEvent("taxi_complete");
+                Analytics.CustomEvent(AnalyticsEvent.TAXI_COMPLETE);
                 passengerSeated = false;
                 passenger.GetComponent<AIManager>().getOut = true;
                 passenger.GetComponent<DestroyGameObject>().enabled = true;

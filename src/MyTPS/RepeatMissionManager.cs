@@ -509,7 +509,7 @@ namespace MyTPS
 
         private IEnumerator CarPoints(CarPoints cp)
         {
-            Analytics.CustomEvent("mis_CarPoints_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_CarPoints_START);
             // second is false only on the first mission run. That run fades to black, clears the
             // world and turns off saves and missions. Later runs skip the fade and only recreate
             // AI.
@@ -582,13 +582,13 @@ namespace MyTPS
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_CAR_POINTS");
             }
-            Analytics.CustomEvent("mis_CarPoints_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_CarPoints_END);
             PlayerManager.inst.MissionSuccess(cp.money, currentMission.repeatMission, cp.ID, cp.carpoints_player_pos, cp.carpoints_our_car_pos, true);
         }
 
         private IEnumerator ShootingRange(ShootingRange sr)
         {
-            Analytics.CustomEvent("mis_ShootingRange_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_ShootingRange_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -692,7 +692,7 @@ namespace MyTPS
             {
                 money = (int)(sr.money * 0.33333334f);
             }
-            Analytics.CustomEvent("mis_ShootingRange_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_ShootingRange_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_SHOOTING_RANGE");
@@ -702,7 +702,7 @@ namespace MyTPS
 
         private IEnumerator HeliPoints(HeliPoints hp)
         {
-            Analytics.CustomEvent("mis_HeliPoints_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_HeliPoints_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -754,13 +754,13 @@ namespace MyTPS
             PlayerManager.inst.StopMes(0, null);
             NavigationArrow.inst.RotateOnOff(null, false);
             yield return new WaitForSeconds(0.5f);
-            Analytics.CustomEvent("mis_HeliPoints_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_HeliPoints_END);
             PlayerManager.inst.MissionSuccess(hp.money, currentMission.repeatMission, hp.ID, hp.helic_player_pos, hp.helic_our_car_pos, true);
         }
 
         private IEnumerator Sniper(Sniper s)
         {
-            Analytics.CustomEvent("mis_Sniper_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Sniper_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -854,7 +854,7 @@ namespace MyTPS
             // Pays 100 per hit, so 4 hits out of 6 waves give 400. s.money is not used for this
             // mission.
             int money = 100 * hits;
-            Analytics.CustomEvent("mis_Sniper_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Sniper_END);
             PlayerManager.inst.player.EquipRuntimeWeapon(0);
             FindObjectOfType<AnimationWeapon>().ReInit();
             PlayerManager.inst.Init(false, true);
@@ -867,7 +867,7 @@ namespace MyTPS
 
         private IEnumerator CarTheftOnPoint(CarTheftOnPoint ct)
         {
-            Analytics.CustomEvent("mis_CarTheftOnPoint_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_CarTheftOnPoint_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -927,7 +927,7 @@ namespace MyTPS
             missionStop = true;
             ct.cartheft_trig.SetActive(false);
             ct.DoorDown();
-            Analytics.CustomEvent("mis_CarTheftOnPoint_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_CarTheftOnPoint_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_CAR_THEFT_ON_POINT");
@@ -937,7 +937,7 @@ namespace MyTPS
 
         private IEnumerator CarTheftUnderway(CarTheftUnderway ct)
         {
-            Analytics.CustomEvent("mis_CarTheftUnderway_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_CarTheftUnderway_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -975,7 +975,7 @@ namespace MyTPS
             missionStop = true;
             ct.cartheft_trig.SetActive(false);
             ct.DoorDown();
-            Analytics.CustomEvent("mis_CarTheftUnderway_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_CarTheftUnderway_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_CAR_THEFT_UNDERWAY");
@@ -985,7 +985,7 @@ namespace MyTPS
 
         private IEnumerator Trailer(Trailer tr)
         {
-            Analytics.CustomEvent("mis_Trailer_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Trailer_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1034,7 +1034,7 @@ namespace MyTPS
             missionStop = true;
             NavigationArrow.inst.RotateOnOff(null, false);
             yield return new WaitForSeconds(1f);
-            Analytics.CustomEvent("mis_Trailer_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Trailer_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_TRAILER");
@@ -1044,7 +1044,7 @@ namespace MyTPS
 
         private IEnumerator RPG(RPG r)
         {
-            Analytics.CustomEvent("mis_RPG_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_RPG_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1137,7 +1137,7 @@ namespace MyTPS
             PlayerManager.inst.player.EquipRuntimeWeapon(0);
             FindObjectOfType<AnimationWeapon>().ReInit();
             PlayerManager.inst.Init(false, true);
-            Analytics.CustomEvent("mis_RPG_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_RPG_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_RPG");
@@ -1147,7 +1147,7 @@ namespace MyTPS
 
         private IEnumerator KillingBandits(KillingBandits kb)
         {
-            Analytics.CustomEvent("mis_KillingBandits_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_KillingBandits_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1359,7 +1359,7 @@ namespace MyTPS
                 yield return null;
             }
             yield return new WaitForSeconds(1.5f);
-            Analytics.CustomEvent("mis_KillingBandits_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_KillingBandits_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_KILLING_BANDITS");
@@ -1369,7 +1369,7 @@ namespace MyTPS
 
         private IEnumerator Carmageddon(Carmageddon c)
         {
-            Analytics.CustomEvent("mis_Carmageddon_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Carmageddon_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1462,7 +1462,7 @@ namespace MyTPS
             timerArenaSpawn = false;
             PoolerForAI.instance.ClearPoolArena();
             GameManager.instance.outVeh.SetActive(true);
-            Analytics.CustomEvent("mis_Carmageddon_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Carmageddon_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_CARMAGEDDON");
@@ -1474,7 +1474,7 @@ namespace MyTPS
 
         private IEnumerator BattleHelic(BattleHelic bh)
         {
-            Analytics.CustomEvent("mis_BattleHelic_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_BattleHelic_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1525,7 +1525,7 @@ namespace MyTPS
                 yield return null;
             }
             yield return new WaitForSeconds(2f);
-            Analytics.CustomEvent("mis_BattleHelic_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_BattleHelic_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_BATTLE_HELIC");
@@ -1535,7 +1535,7 @@ namespace MyTPS
 
         private IEnumerator Tanks(TankVsTanks tvt)
         {
-            Analytics.CustomEvent("mis_Tanks_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Tanks_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1576,7 +1576,7 @@ namespace MyTPS
                 yield return null;
             }
             yield return new WaitForSeconds(1.5f);
-            Analytics.CustomEvent("mis_Tanks_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Tanks_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_TANKS");
@@ -1586,7 +1586,7 @@ namespace MyTPS
 
         private IEnumerator NightClub(NightClub nc)
         {
-            Analytics.CustomEvent("mis_NightClub_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_NightClub_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1644,7 +1644,7 @@ namespace MyTPS
                 yield return null;
             }
             yield return new WaitForSeconds(1.5f);
-            Analytics.CustomEvent("mis_NightClub_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_NightClub_END);
             if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_NIGHT_CLUB");
@@ -1656,7 +1656,7 @@ namespace MyTPS
 
         private IEnumerator Boat(Boat b)
         {
-            Analytics.CustomEvent("mis_Boat_start");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Boat_START);
             if (!second)
             {
                 PlayerManager.inst.BlackPanel(true);
@@ -1722,7 +1722,7 @@ namespace MyTPS
             {
                 SocialInstance.Instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_BOAT");
             }
-            Analytics.CustomEvent("mis_Boat_end");
+            Analytics.CustomEvent(AnalyticsEvent.MIS_Boat_END);
             PlayerManager.inst.MissionSuccess(b.money, currentMission.repeatMission, b.ID, b.end_player_pos, b.end_car_pos, true);
         }
         #endregion

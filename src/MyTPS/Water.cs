@@ -15,7 +15,7 @@ namespace MyTPS
 			{
 			    // Damage of 999 is meant to kill outright; a player already dead is not counted again.
 			    other.GetComponent<StatesManager>().ExplosionHit(999,false,false);
-				Analytics.CustomEvent ("death_from_water");
+				Analytics.CustomEvent (AnalyticsEvent.DEATH_FROM_WATER);
 			}
 
 			if(other.CompareTag("Vehicle"))
@@ -34,7 +34,7 @@ namespace MyTPS
 					// Damage of 9999 destroys any vehicle that touches the water, whoever is
 					// inside. One already blown up waits for its removal and is not counted again.
 					other.transform.root.GetComponent<VehicleHit>().HitVehicle(9999,null,false,false);
-					Analytics.CustomEvent ("death_from_water");
+					Analytics.CustomEvent (AnalyticsEvent.DEATH_FROM_WATER);
 				}
 			}
 		}
