@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
@@ -22,72 +23,72 @@ namespace MyTPS
 
 		[Space(5)]
 		[Header("Car Points")]
-		public System.Collections.Generic.List<CarPoints> missions_CarPoints;
+		public List<CarPoints> missions_CarPoints;
 
 		[Space(5)]
 		[Header("Shooting Range")]
 		public GameObject targetTire;
         public Transform range_player_pos, end_range_player_pos, end_range_car_pos;
-        public System.Collections.Generic.List<Transform> tireSpawns;
-		public System.Collections.Generic.List<ShootingRange> missions_Range;
+        public List<Transform> tireSpawns;
+		public List<ShootingRange> missions_Range;
 
 		[Space(5)]
 		[Header("Heli Points")] 
-		public System.Collections.Generic.List<HeliPoints> missions_HeliPoints;
+		public List<HeliPoints> missions_HeliPoints;
 
 		[Space(5)]
 		[Header("Sniper")] 
 		public GameObject weaponUI_sniper;
-		public System.Collections.Generic.List<Sniper> missions_Sniper;
+		public List<Sniper> missions_Sniper;
 
         [Space(5)]
         [Header("Car Theft On Point")]
         public GameObject cartheft_key;
-        public System.Collections.Generic.List<CarTheftOnPoint> missions_CarTheft;
+        public List<CarTheftOnPoint> missions_CarTheft;
 
         [Space(5)]
         [Header("Car Theft Underway")]
-        public System.Collections.Generic.List<CarTheftUnderway> missions_CarTheft_Way;
+        public List<CarTheftUnderway> missions_CarTheft_Way;
 
         [Space(5)]
         [Header("Trailer")]
-        public System.Collections.Generic.List<Trailer> missions_Trailer;
+        public List<Trailer> missions_Trailer;
 
         [Space(5)]
         [Header("RPG")]
         public GameObject weaponUI_rpg;
-        public System.Collections.Generic.List<RPG> missions_RPG;
+        public List<RPG> missions_RPG;
 
         [Space(5)]
         [Header("KillingBandits")]
-        public System.Collections.Generic.List<KillingBandits> missions_Bands;
+        public List<KillingBandits> missions_Bands;
 
         [Space(5)]
         [Header("Carmageddon")]
         public GameObject CarHeal;
         public GameObject arenaTimer;
-        public System.Collections.Generic.List<Carmageddon> missions_Carmageddon;
+        public List<Carmageddon> missions_Carmageddon;
 
         [Space(5)]
         [Header("BattleHelic")]
         public GameObject heliBar;
-        public System.Collections.Generic.List<BattleHelic> missions_BattleHelic;
+        public List<BattleHelic> missions_BattleHelic;
 
         [Space(5)]
         [Header("Tanks")]
-        public System.Collections.Generic.List<TankVsTanks> missions_Tanks;
+        public List<TankVsTanks> missions_Tanks;
 
         [Space(5)]
         [Header("Night Club")]
-        public System.Collections.Generic.List<NightClub> missions_Club;
+        public List<NightClub> missions_Club;
 
         [Space(5)]
         [Header("Boat")]
-        public System.Collections.Generic.List<Boat> missions_Boat;
+        public List<Boat> missions_Boat;
 
         [Space(10)]
         [Header("Mission Objects")]
-        public System.Collections.Generic.List<GameObject> missionObjects;
+        public List<GameObject> missionObjects;
 
         private GameObject go;
         private IEnumerator curMission;
@@ -123,7 +124,7 @@ namespace MyTPS
             // Single instance, reached through inst. A second manager would overwrite this
             // reference.
             inst = this;
-            missionObjects = new System.Collections.Generic.List<GameObject>();
+            missionObjects = new List<GameObject>();
         }
 
         #region Start Missions
@@ -260,7 +261,7 @@ namespace MyTPS
                         {
                             // The progress list is rebuilt with one false per checkpoint on each
                             // start, so a replay begins with no points reached.
-                            m.mis_carpoints_points = new System.Collections.Generic.List<bool>();
+                            m.mis_carpoints_points = new List<bool>();
                             for (int i = 0; i < m.carpoints_points.Length; i++)
                             {
                                 m.mis_carpoints_points.Add(false);
@@ -377,7 +378,7 @@ namespace MyTPS
                     {
                         if (m.ID == ID)
                         {
-                            m.mis_helic_points = new System.Collections.Generic.List<bool>();
+                            m.mis_helic_points = new List<bool>();
                             for (int i = 0; i < m.helic_points.Length; i++)
                             {
                                 m.mis_helic_points.Add(false);
@@ -476,7 +477,7 @@ namespace MyTPS
                     {
                         if (m.ID == ID)
                         {
-                            m.mis_boat_points = new System.Collections.Generic.List<bool>();
+                            m.mis_boat_points = new List<bool>();
                             for (int i = 0; i < m.boat_points.Length; i++)
                             {
                                 m.mis_boat_points.Add(false);
@@ -1394,7 +1395,7 @@ namespace MyTPS
             GameManager.instance.outVeh.SetActive(false);
             for (int i = 1; i < 4; i++)
             {
-                System.Collections.Generic.List<GameObject> points = new System.Collections.Generic.List<GameObject>();
+                List<GameObject> points = new List<GameObject>();
                 points.Add(c.startPoints[i]);
                 // Each enemy route is its start point followed by 9 random arena points. Repeats
                 // are possible.
@@ -1494,24 +1495,24 @@ namespace MyTPS
             // Points 0 to 3 are reserved: 0 is the helicopter spawn, and 1 to 3 form the opening
             // way with nose set. Points from index 4 on form the second way, so bh.points needs
             // more than 4 entries.
-            System.Collections.Generic.List<Transform> startPoints = new System.Collections.Generic.List<Transform>();
+            List<Transform> startPoints = new List<Transform>();
             for (int i = 1; i < 4; i++)
             {
                 startPoints.Add(bh.points[i].transform);
             }
             Helicopter.HeliWay hw1 = new Helicopter.HeliWay();
             hw1.nose = true;
-            hw1.points = new System.Collections.Generic.List<Transform>();
+            hw1.points = new List<Transform>();
             hw1.points.AddRange(startPoints);
             go.GetComponent<Helicopter>().ways.Add(hw1);
-            System.Collections.Generic.List<Transform> points = new System.Collections.Generic.List<Transform>();
+            List<Transform> points = new List<Transform>();
             for (int i = 4; i < bh.points.Count; i++)
             {
                 points.Add(bh.points[i].transform);
             }
             Helicopter.HeliWay hw2 = new Helicopter.HeliWay();
             hw2.nose = false;
-            hw2.points = new System.Collections.Generic.List<Transform>();
+            hw2.points = new List<Transform>();
             hw2.points.AddRange(points);
             go.GetComponent<Helicopter>().ways.Add(hw2);
             GameManager.instance.TeleportPlayer(bh.player_pos);
@@ -1903,7 +1904,7 @@ namespace MyTPS
         /// </summary>
         private Node NodeDis(float minD, float maxD)
         {
-            System.Collections.Generic.List<Node> nodes = new System.Collections.Generic.List<Node>();
+            List<Node> nodes = new List<Node>();
             foreach (Node n in CreateAI.inst.nodes)
             {
                 // Squared distance avoids a square root for each node, so minD and maxD must be
@@ -1924,7 +1925,7 @@ namespace MyTPS
             return CreateAI.inst.nodes[Random.Range(0, CreateAI.inst.nodes.Count)];
         }
 
-        private void CreateMissionCarWithBandits(GameObject car, System.Collections.Generic.List<GameObject> driver, System.Collections.Generic.List<GameObject> pos, bool agr, float speed)
+        private void CreateMissionCarWithBandits(GameObject car, List<GameObject> driver, List<GameObject> pos, bool agr, float speed)
         {
             // The car is lifted one unit so it does not spawn inside the ground. It is then turned
             // toward pos[1] with pitch and roll flattened. pos needs at least two entries.
@@ -1980,9 +1981,9 @@ namespace MyTPS
         /// position of each entry must equal its ID. Returns 10 random points, and repeats are
         /// possible.
         /// </summary>
-        public System.Collections.Generic.List<Transform> GetArenaPoints()
+        public List<Transform> GetArenaPoints()
         {
-            System.Collections.Generic.List<Transform> ts = new System.Collections.Generic.List<Transform>();
+            List<Transform> ts = new List<Transform>();
             for (int i = 0; i < 10; i++)
             {
                 ts.Add(missions_Carmageddon[currentMission.missionID].points[Random.Range(0, missions_Carmageddon[currentMission.missionID].points.Count)].transform);
@@ -2029,7 +2030,7 @@ namespace MyTPS
             {
                 yield break;
             }
-            System.Collections.Generic.List<GameObject> points = new System.Collections.Generic.List<GameObject>();
+            List<GameObject> points = new List<GameObject>();
             points.Add(missions_Carmageddon[currentMission.missionID].startPoints[Random.Range(0, missions_Carmageddon[currentMission.missionID].startPoints.Count)]);
             for (int j = 0; j < 9; j++)
             {
