@@ -1,10 +1,11 @@
 using UnityEngine;
+using UnityEngine.AI;
 
 public class CarLine : MonoBehaviour
 {
     public Transform target;//目的地
     public CarNavMesh point;
-    private UnityEngine.AI.NavMeshPath path;//导航地点列表
+    private NavMeshPath path;//导航地点列表
     private Mesh _mesh;
     private Vector3[] _positions;//渲染顶点面
     private Color[] _colors;//颜色
@@ -14,7 +15,7 @@ public class CarLine : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        path = new UnityEngine.AI.NavMeshPath();
+        path = new NavMeshPath();
         _mesh = GetComponent<MeshFilter>().mesh;
     }
 
@@ -27,7 +28,7 @@ public class CarLine : MonoBehaviour
         }
         // The area mask 4 is passed as it stands. When a path is found, the follower snaps to the
         // car. Otherwise it is told to pathfind toward the car. The ribbon is redrawn either way.
-        if (UnityEngine.AI.NavMesh.CalculatePath(point.transform.position, target.position, 4, path))
+        if (NavMesh.CalculatePath(point.transform.position, target.position, 4, path))
         {
             point.setDest = false;
         }

@@ -68,7 +68,7 @@ public class CollidersOnMap : MonoBehaviour
 
             // The box comes from the area's position and local scale, assuming a unit-size,
             // unrotated area. For example, pos.x 10 with scale.x 40 spans X from -10 to 30.
-            item.planeCoord = new CollidersOnMap.AreaMap.Plane(
+            item.planeCoord = new AreaMap.Plane(
                 pos.x + scale.x/2f, 
                 pos.x - scale.x/2f, 
                 pos.z + scale.z/2f, 

@@ -137,15 +137,15 @@ namespace MyTPS
         void WiggleInit()
         {
             t1 = 0.0f;
-            float x = UnityEngine.Random.Range(1.5f, 2.0f);
+            float x = Random.Range(1.5f, 2.0f);
             if (change) { x = -x; }
             // Pitch alternates between bands [-1.5,-1] and [-5,-4.5] on successive calls.
             x -= 3.0f;
             change = !change;
             // This reseeds the shared UnityEngine.Random, so every other user of it is affected as
             // well.
-            UnityEngine.Random.InitState((int)Time.realtimeSinceStartup + GetInstanceID());
-            float z = UnityEngine.Random.Range(-3.0f, 3.0f); ;
+            Random.InitState((int)Time.realtimeSinceStartup + GetInstanceID());
+            float z = Random.Range(-3.0f, 3.0f);
             // Roll is kept out of (-1,1); z equal to 0 becomes -1.5.
             if (Mathf.Abs(z) < 1) { if (z > 0) { z += 1.5f; } else { z -= 1.5f; } }
             offsetRot = transform.rotation;
@@ -158,8 +158,8 @@ namespace MyTPS
             float x = -8;
             if (change) { x = -10; }
             change = !change;
-            UnityEngine.Random.InitState((int)Time.realtimeSinceStartup + GetInstanceID());
-            float z = UnityEngine.Random.Range(-2.0f, 1.0f); ;
+            Random.InitState((int)Time.realtimeSinceStartup + GetInstanceID());
+            float z = Random.Range(-2.0f, 1.0f);
             // Roll ends up in [-2,-1] or [1,2].
             if (Mathf.Abs(z) < 1) { if (z > 0) { z++; } else { z--; } }
             offsetRot = transform.rotation;
