@@ -27,8 +27,8 @@ public class ArrowWiggle : MonoBehaviour
 
         // The height is set absolutely from 0.73 plus the curve value, which overrides any other Y
         // movement.
-        float x = 0.73f + idleLift.Evaluate(t2);
-        transform.position = new Vector3(transform.position.x, x, transform.position.z);
+        float lift = 0.73f + idleLift.Evaluate(t2);
+        transform.position = new Vector3(transform.position.x, lift, transform.position.z);
 
         // t1 starts at 0, so the first swing uses the default offset and target rotations until
         // WiggleInit runs.
@@ -48,29 +48,29 @@ public class ArrowWiggle : MonoBehaviour
     void WiggleInit()
     {
         t1 = 0;
-        float z = Random.Range(1.5f, 2f);
+        float x = Random.Range(1.5f, 2f);
         // Flips the sign on every call, so X tilts of about 1.5..2 then -2..-1.5 become about
         // -1.5..-1 and -5..-4.5 after subtracting 3.
-        if (change) z = -z;
+        if (change) x = -x;
 
-        z -= 3;
+        x -= 3;
         change = !change;
 
         // Reseeds the global Random, which also affects every other user of UnityEngine.Random.
         // The instance ID keeps objects apart from each other.
         Random.InitState((int)Time.realtimeSinceStartup + GetInstanceID());
 
-        float x = Random.Range(-3f, 3f);
+        float z = Random.Range(-3f, 3f);
         // Pushes Z tilts below 1 in magnitude out by 1.5. For example, 0.4 becomes 1.9 and -0.4
         // becomes -1.9.
-        if (Mathf.Abs(x) < 1)
+        if (Mathf.Abs(z) < 1)
         {
-            if (x > 0) { x += 1.5f; }
-            else { x -= 1.5f; }
+            if (z > 0) { z += 1.5f; }
+            else { z -= 1.5f; }
 
         }
         offsetRot = transform.rotation;
-        wiggleQuat = Quaternion.Euler(z, 0, x);
+        wiggleQuat = Quaternion.Euler(x, 0, z);
     }
     void WiggleRot()
     {

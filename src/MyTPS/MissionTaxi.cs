@@ -181,7 +181,7 @@ public class Passenger : MonoBehaviour
         aim = GetComponent<AIManager>();
     }
 
-    void Death(bool f)
+    void Death(bool player)
     {
         MissionController.inst.MissionFailed(30);
         GetComponent<StatesManager>().deathEvent -= Death;

@@ -9,9 +9,9 @@ namespace MyTPS
 		{
 			// Positive when the object's pivot is below the water surface; 1.5 units of depth
 			// counts as drowning.
-			float z = transform.position.y - other.transform.position.y;
+			float depth = transform.position.y - other.transform.position.y;
 
-			if(other.CompareTag("GG") && z > 1.5f && !other.GetComponent<StatesManager>().dead)
+			if(other.CompareTag("GG") && depth > 1.5f && !other.GetComponent<StatesManager>().dead)
 			{
 			    // Damage of 999 is meant to kill outright; a player already dead is not counted again.
 			    other.GetComponent<StatesManager>().ExplosionHit(999,false,false);
