@@ -1840,8 +1840,7 @@ namespace MyTPS
             // to previousNode. Random.Range(1, 3) yields only 1 or 2.
             if (node.mode == "TwoWay")
             {
-                int randomValue = Random.Range(1, 3);
-                switch (randomValue)
+                switch (Random.Range(1, 3))
                 {
                     case 1:
                         vehicle.wayMove = WayMove.Left;

@@ -31,7 +31,7 @@ public class TargetAI : MonoBehaviour
         up = true;
         hit = false;
         this.speedMove = speedMove;
-        move = speedMove == 0 ? false : true;
+        move = speedMove != 0;
         this.dir = dir + offset;
         this.time = time;
     }
