@@ -266,9 +266,8 @@ namespace MyTPS
                             {
                                 m.mis_carpoints_points.Add(false);
                             }
-                            // carPos and playerPos are stored on currentMission, presumably so the
-                            // end positions are known whatever happens next. Only the assignment
-                            // is shown.
+                            // The end positions are kept on currentMission, where a failed mission
+                            // (PlayerManager.Death) finds playerPos.
                             currentMission.carPos = m.carpoints_our_car_pos;
                             currentMission.playerPos = m.carpoints_player_pos;
 

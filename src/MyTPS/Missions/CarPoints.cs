@@ -21,8 +21,8 @@ namespace MyTPS.Missions
 
         public GameObject[] carpoints_points;
         /// <summary>
-        /// Hidden in the Inspector and filled at runtime; presumably one flag per entry in
-        /// carpoints_points.
+        /// Hidden in the Inspector and filled at runtime with one flag per entry in
+        /// carpoints_points, raised by MisPointTrig when that point is reached.
         /// </summary>
         [HideInInspector]
         public List<bool> mis_carpoints_points;

@@ -21,7 +21,7 @@ namespace MyTPS.Missions
 
         public GameObject[] helic_points;
         /// <summary>
-        /// Hidden runtime list, presumably one flag per entry in helic_points.
+        /// Hidden runtime list, one flag per entry in helic_points, raised when that point is reached.
         /// </summary>
         [HideInInspector]
         public List<bool> mis_helic_points;
