@@ -92,15 +92,15 @@ public class MissionController : MonoBehaviour
     /// timer runs, the countdown shows instead of the start button. Leaving the vehicle during a
     /// job cancels it.
     /// </summary>
-    public void ShowStartMission(bool show, AIVehicle aIVehicle)
+    public void ShowStartMission(bool show, AIVehicle vehicle)
     {
-        if (aIVehicle.vehicleType == VehicleType.Taxi || aIVehicle.vehicleType == VehicleType.Cargo)
+        if (vehicle.vehicleType == VehicleType.Taxi || vehicle.vehicleType == VehicleType.Cargo)
         {
             if (!RepeatMissionManager.inst.missionOn)
             {
                 if (!missionInProgress)
                 {
-                    vehicleType = aIVehicle.vehicleType;
+                    vehicleType = vehicle.vehicleType;
                     if (timer > 0)
                     {
                         timerObj.SetActive(show);

@@ -1204,12 +1204,12 @@ namespace MyTPS
                         {
                             go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                             missionObjects.Add(go);
-                            AIManager ai1 = go.GetComponent<AIManager>();
-                            ai1.InitMission(false, null, 0, false, true);
+                            AIManager ai = go.GetComponent<AIManager>();
+                            ai.InitMission(false, null, 0, false, true);
                             // Bandits start in the shoot state aimed at the player, so they do not
                             // wait to notice the player first.
-                            ai1.target = GameManager.instance.player;
-                            ai1.ChangeAIState(AIStates.shoot);
+                            ai.target = GameManager.instance.player;
+                            ai.ChangeAIState(AIStates.shoot);
                             Minimap.inst.AddObject(go.transform, 0);
                             counter++;
                         }
@@ -1223,10 +1223,10 @@ namespace MyTPS
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                                 k++;
                                 missionObjects.Add(go);
-                                AIManager ai1 = go.GetComponent<AIManager>();
-                                ai1.InitMission(false, null, 0, false, true);
-                                ai1.target = GameManager.instance.player;
-                                ai1.ChangeAIState(AIStates.shoot);
+                                AIManager ai = go.GetComponent<AIManager>();
+                                ai.InitMission(false, null, 0, false, true);
+                                ai.target = GameManager.instance.player;
+                                ai.ChangeAIState(AIStates.shoot);
                                 Minimap.inst.AddObject(go.transform, 0);
                                 // The second bandit uses the next prefab index, which wraps at
                                 // bands_cars.Count but indexes bands_drivers. bands_drivers
@@ -1239,10 +1239,10 @@ namespace MyTPS
                                 }
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                                 missionObjects.Add(go);
-                                ai1 = go.GetComponent<AIManager>();
-                                ai1.InitMission(false, null, 0, false, true);
-                                ai1.target = GameManager.instance.player;
-                                ai1.ChangeAIState(AIStates.shoot);
+                                ai = go.GetComponent<AIManager>();
+                                ai.InitMission(false, null, 0, false, true);
+                                ai.target = GameManager.instance.player;
+                                ai.ChangeAIState(AIStates.shoot);
                                 Minimap.inst.AddObject(go.transform, 0);
                                 counter += 2;
                             }
@@ -1250,10 +1250,10 @@ namespace MyTPS
                             {
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                                 missionObjects.Add(go);
-                                AIManager ai1 = go.GetComponent<AIManager>();
-                                ai1.InitMission(false, null, 0, false, true);
-                                ai1.target = GameManager.instance.player;
-                                ai1.ChangeAIState(AIStates.shoot);
+                                AIManager ai = go.GetComponent<AIManager>();
+                                ai.InitMission(false, null, 0, false, true);
+                                ai.target = GameManager.instance.player;
+                                ai.ChangeAIState(AIStates.shoot);
                                 Minimap.inst.AddObject(go.transform, 0);
                                 counter++;
                             }
@@ -1268,10 +1268,10 @@ namespace MyTPS
                             go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                             k++;
                             missionObjects.Add(go);
-                            AIManager ai1 = go.GetComponent<AIManager>();
-                            ai1.InitMission(false, null, 0, false, true);
-                            ai1.target = GameManager.instance.player;
-                            ai1.ChangeAIState(AIStates.shoot);
+                            AIManager ai = go.GetComponent<AIManager>();
+                            ai.InitMission(false, null, 0, false, true);
+                            ai.target = GameManager.instance.player;
+                            ai.ChangeAIState(AIStates.shoot);
                             Minimap.inst.AddObject(go.transform, 0);
                             beforeValueTarget++;
                             if (beforeValueTarget == kb.bands_cars.Count)
@@ -1280,10 +1280,10 @@ namespace MyTPS
                             }
                             go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                             missionObjects.Add(go);
-                            ai1 = go.GetComponent<AIManager>();
-                            ai1.InitMission(false, null, 0, false, true);
-                            ai1.target = GameManager.instance.player;
-                            ai1.ChangeAIState(AIStates.shoot);
+                            ai = go.GetComponent<AIManager>();
+                            ai.InitMission(false, null, 0, false, true);
+                            ai.target = GameManager.instance.player;
+                            ai.ChangeAIState(AIStates.shoot);
                             Minimap.inst.AddObject(go.transform, 0);
                             counter += 2;
                         }
@@ -1295,10 +1295,10 @@ namespace MyTPS
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                                 k++;
                                 missionObjects.Add(go);
-                                AIManager ai1 = go.GetComponent<AIManager>();
-                                ai1.InitMission(false, null, 0, false, true);
-                                ai1.target = GameManager.instance.player;
-                                ai1.ChangeAIState(AIStates.shoot);
+                                AIManager ai = go.GetComponent<AIManager>();
+                                ai.InitMission(false, null, 0, false, true);
+                                ai.target = GameManager.instance.player;
+                                ai.ChangeAIState(AIStates.shoot);
                                 Minimap.inst.AddObject(go.transform, 0);
                                 beforeValueTarget++;
                                 if (beforeValueTarget == kb.bands_cars.Count)
@@ -1307,10 +1307,10 @@ namespace MyTPS
                                 }
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                                 missionObjects.Add(go);
-                                ai1 = go.GetComponent<AIManager>();
-                                ai1.InitMission(false, null, 0, false, true);
-                                ai1.target = GameManager.instance.player;
-                                ai1.ChangeAIState(AIStates.shoot);
+                                ai = go.GetComponent<AIManager>();
+                                ai.InitMission(false, null, 0, false, true);
+                                ai.target = GameManager.instance.player;
+                                ai.ChangeAIState(AIStates.shoot);
                                 Minimap.inst.AddObject(go.transform, 0);
                                 counter += 2;
                             }
@@ -1318,10 +1318,10 @@ namespace MyTPS
                             {
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget], kb.bands_ways[beforeValueWay].pos_enemies[k].transform.position, kb.bands_ways[beforeValueWay].pos_enemies[k].transform.rotation);
                                 missionObjects.Add(go);
-                                AIManager ai1 = go.GetComponent<AIManager>();
-                                ai1.InitMission(false, null, 0, false, true);
-                                ai1.target = GameManager.instance.player;
-                                ai1.ChangeAIState(AIStates.shoot);
+                                AIManager ai = go.GetComponent<AIManager>();
+                                ai.InitMission(false, null, 0, false, true);
+                                ai.target = GameManager.instance.player;
+                                ai.ChangeAIState(AIStates.shoot);
                                 Minimap.inst.AddObject(go.transform, 0);
                                 counter++;
                             }
